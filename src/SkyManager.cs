@@ -81,9 +81,8 @@ public class SkyManager : MonoBehaviour
                 Hit();
             }
 
-            // Range(0,10000) on ints never returns 10000, so this test can never pass and no
-            // clouds spawn from here.
-            if(Random.Range(0,10000) > 9999)
+            // Clouds spawn about 1 frame in 10000, when the roll is 9999.
+            if(Random.Range(0,10000) > 9998)
             {
                 InstantiateCloud();
             }

@@ -185,4 +185,13 @@ public class GameTests
             Assert.Equal(cloud.localScale.x > 1.5f ? 0 : -0.5f, cloud.position.z);
         }
     }
+
+    [Fact]
+    public void CloudsSpawnDuringTheFall()
+    {
+        Run("start");
+        Speed = 0;
+        for (int i = 0; i < 2000 && !Engine.scene.Any(o => o.name.StartsWith("Cloud")); i++) Run("100");
+        Assert.Contains(Engine.scene, o => o.name.StartsWith("Cloud"));
+    }
 }
