@@ -88,6 +88,7 @@ public static class Example
         Console.WriteLine($"frame {Time.frameCount}: speed {SkyManager.GlobalVariables.currentSpeed:0.000}, " +
             $"background y {background.position.y:0.000}, player ({position.x:0.000}, {position.y:0.000}) " +
             $"alpha {player.GetComponent<SpriteRenderer>().color.a:0.000}, stars offset ({offset.x:0.000}, {offset.y:0.000}), " +
-            $"shooting stars {Engine.scene.Count(o => o.name == "ShootingStar(Clone)")}");
+            $"shooting stars {Engine.scene.Count(o => o.name == "ShootingStar(Clone)")}, " +
+            $"clouds {Engine.scene.Count(o => o.name.StartsWith("Cloud"))}");
     }
 }
