@@ -18,8 +18,6 @@ public class StarScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float speed = SkyManager.GlobalVariables.currentSpeed;
-
         offsetX += Time.deltaTime * 0.1f;
         // Vertical scroll follows the fall speed, while the horizontal drift stays steady.
         offsetY += Time.deltaTime * 0.5f * SkyManager.GlobalVariables.currentSpeed;
